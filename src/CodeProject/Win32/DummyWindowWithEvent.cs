@@ -1,0 +1,33 @@
+using System;
+using System.Windows.Forms;
+
+namespace CodeProject.Win32
+{
+    /// <summary>
+    /// A small dummy window
+    /// </summary>
+    public class DummyWindowWithEvent : NativeWindowWithEvent, IDisposable
+    {
+        /// <summary>
+        /// Stock member
+        /// </summary>
+        public DummyWindowWithEvent()
+        {
+            // Default CreateParams give a window without a visible style and without a parent; it
+            // exists only to receive messages.
+            CreateParams cp = new CreateParams();
+            CreateHandle( cp );
+        }
+        /// <summary>
+        /// Dispose of the window
+        /// </summary>
+        public void Dispose()
+        {
+            // The handle check makes a second Dispose call a no-op.
+            if( this.Handle != IntPtr.Zero )
+            {
+                DestroyHandle();
+            }
+        }
+    }
+}
