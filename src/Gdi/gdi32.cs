@@ -8,6 +8,14 @@ namespace Gdi
 	class GDI32
 	{
 		/// <summary>
+		/// Raster operation codes for BitBlt; SRCCOPY copies the source rectangle as it is.
+		/// </summary>
+		public enum TernaryRasterOperations
+		{
+			SRCCOPY = 0x00CC0020
+		}
+
+		/// <summary>
 		/// dwRop selects the raster operation that combines the source with the destination pixels.
 		/// </summary>
 		[DllImport("gdi32.dll")]

@@ -121,14 +121,14 @@ namespace LuXr {
             // Settings are stored per plugin under plugins\ID\settings.lps, where ID is the class
             // name.
             if (this.Settings != null)
-                this.Settings.SaveTo("plugins\\" + ID + "\\settings.lps");
+                this.Settings.SaveTo("plugins/" + ID + "/settings.lps");
         }
         /// <summary>
         /// Loads the SettingsPanel
         /// </summary>
         internal void LoadSettings() {
             if (this.Settings != null)
-                this.Settings.LoadFrom("plugins\\" + ID + "\\settings.lps");
+                this.Settings.LoadFrom("plugins/" + ID + "/settings.lps");
         }
     }
 
@@ -202,10 +202,10 @@ namespace LuXr {
             foreach (string filename in Directory.GetFiles("plugins", "*.cs")) {
                 // The file name without folder and extension is the plugin key, namespace part and
                 // class name: plugins\calc.cs must define LuXr.Plugins.calc.calc.
-                string name = filename.Replace("plugins\\", "").Replace(".cs", "");
+                string name = Path.GetFileNameWithoutExtension(filename);
                 // Extra references for one plugin come from plugins\name\assemblies.add, one per
                 // line; lines of one character or less are ignored.
-                string addFile = filename.Replace(".cs", "\\assemblies.add");
+                string addFile = filename.Replace(".cs", "/assemblies.add");
                 if (File.Exists(addFile)) {
                     foreach (string line in File.ReadAllLines(addFile))
                         if (line.Length > 1)

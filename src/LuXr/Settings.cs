@@ -14,9 +14,9 @@ namespace LuXr
 
         // filenames
         private const string
-        G_SET_FILE = "settings\\general.las",
-        E_SET_FILE = "settings\\eyecandy.las",
-        P_SET_FILE = "settings\\plugin.las";
+        G_SET_FILE = "settings/general.las",
+        E_SET_FILE = "settings/eyecandy.las",
+        P_SET_FILE = "settings/plugin.las";
 
         private static SettingsPanel general;
         private static SettingsPanel eyecandy;
