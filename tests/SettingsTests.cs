@@ -18,7 +18,7 @@ namespace LuXr.Tests
 
         private static string TempFile()
         {
-            return Path.Combine(Path.GetTempPath(), "luxr-" + Guid.NewGuid(), "panel.las");
+            return Path.Combine("scratch", Guid.NewGuid().ToString(), "panel.las");
         }
 
         [Fact]

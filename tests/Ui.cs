@@ -51,6 +51,14 @@ namespace LuXr.Tests
             return condition();
         }
 
+        /// <summary>
+        /// Presses keys on the X display the way a user would, e.g. "alt+x".
+        /// </summary>
+        public static void Key(string keys)
+        {
+            Process.Start(new ProcessStartInfo("xdotool", "key " + keys) { UseShellExecute = false }).WaitForExit();
+        }
+
         public static object Field(object o, string name)
         {
             return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);

@@ -114,7 +114,7 @@ namespace LuXr
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(720, 512);
-            this.Enabled = false;
+            this.Enabled = true;
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.MaximumSize = new System.Drawing.Size(720, 512);
             this.MinimumSize = new System.Drawing.Size(720, 512);

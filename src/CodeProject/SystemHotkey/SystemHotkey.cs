@@ -81,8 +81,11 @@ namespace CodeProject.SystemHotkey
 
         protected override void Dispose(bool disposing)
         {
-            UnregisterHotkey();
-            m_Window.Dispose();
+            if (disposing)
+            {
+                UnregisterHotkey();
+                m_Window.Dispose();
+            }
             base.Dispose(disposing);
         }
     }

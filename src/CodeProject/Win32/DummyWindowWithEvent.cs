@@ -14,8 +14,10 @@ namespace CodeProject.Win32
         public DummyWindowWithEvent()
         {
             // Default CreateParams give a window without a visible style and without a parent; it
-            // exists only to receive messages.
+            // exists only to receive messages. The empty caption is needed under Mono, whose X11
+            // driver throws on a null one.
             CreateParams cp = new CreateParams();
+            cp.Caption = "";
             CreateHandle( cp );
         }
         /// <summary>
@@ -26,7 +28,10 @@ namespace CodeProject.Win32
             // The handle check makes a second Dispose call a no-op.
             if( this.Handle != IntPtr.Zero )
             {
-                DestroyHandle();
+                // Mono's X11 driver throws when it destroys a window that belongs to no control;
+                // the handle is then let go instead.
+                try { DestroyHandle(); }
+                catch( InvalidCastException ) { ReleaseHandle(); }
             }
         }
     }
