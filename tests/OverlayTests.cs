@@ -234,8 +234,11 @@ namespace LuXr.Tests
         public void ExitClosesTheProgram()
         {
             var form = Start();
+            bool trayIconGone = false;
+            ((NotifyIcon)Ui.Field(form, "notifyIcon")).Disposed += (s, e) => trayIconGone = true;
             Click(form, "exitToolStripMenuItem");
             Assert.True(form.IsDisposed);
+            Assert.True(trayIconGone);
         }
     }
 }

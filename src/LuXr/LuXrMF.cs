@@ -226,6 +226,9 @@ namespace LuXr
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
         {
             End ();
+            // Mono's NotifyIcon does not join the components container, and its finalizer would
+            // hang or crash the exit.
+            notifyIcon.Dispose();
             Close();
         }
 
