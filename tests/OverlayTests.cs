@@ -178,14 +178,21 @@ namespace LuXr.Tests
         }
 
         [Fact]
-        public void SettingsCancelSavesNothingAndCloseAndSaveWritesEveryFileAndSetsTheHotkey()
+        public void SettingsCancelSavesNothingAndCloseAndSaveWritesEveryFileThenHotkeyAndFilesAreReadAgain()
         {
             Control hotkey = LuXr.Settings.General.Controls["hotkey"].Controls[1];
             using (var form = Start())
                 try
                 {
-                    Settings(form, dialog => ((Button)Ui.Field(dialog, "cancelButton")).PerformClick());
-                    Assert.False(Directory.Exists("settings"));
+                    Settings(form, dialog =>
+                    {
+                        Directory.CreateDirectory("settings");
+                        File.WriteAllText("settings/general.las", "hotkey : Ctrl+J\n");
+                        ((Button)Ui.Field(dialog, "cancelButton")).PerformClick();
+                    });
+                    Assert.Equal(new[] { "settings/general.las" }, Directory.GetFiles("settings"));
+                    Assert.Equal("hotkey : Ctrl+J\n", File.ReadAllText("settings/general.las"));
+                    Assert.Equal("Ctrl+J", LuXr.Settings.General["hotkey"]);
 
                     Settings(form, dialog =>
                     {
