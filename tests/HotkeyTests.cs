@@ -18,13 +18,13 @@ namespace LuXr.Tests
                 first.Pressed += (s, e) => q++;
                 second.Pressed += (s, e) => w++;
 
-                Ui.Key("ctrl+alt+q");
+                Ui.Xdotool("key ctrl+alt+q");
                 Assert.True(Ui.WaitFor(() => q == 1));
                 Assert.Equal(0, w);
 
                 first.Shortcut = (Shortcut)(Keys.Control | Keys.Shift | Keys.E);
-                Ui.Key("ctrl+alt+q");
-                Ui.Key("ctrl+shift+e");
+                Ui.Xdotool("key ctrl+alt+q");
+                Ui.Xdotool("key ctrl+shift+e");
                 Assert.True(Ui.WaitFor(() => q == 2));
                 Ui.WaitFor(() => false, 300);
                 Assert.Equal(2, q);

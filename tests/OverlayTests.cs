@@ -70,13 +70,13 @@ namespace LuXr.Tests
         {
             using (var form = Start())
             {
-                Ui.Key("alt+x");
+                Ui.Xdotool("key alt+x");
                 Assert.True(Ui.WaitFor(() => form.Opacity == 1));
                 Assert.NotEqual(3000, form.Top);
                 Assert.Equal(form.Size, ((Image)Ui.Field(form, "bg")).Size);
                 Assert.True(Ui.WaitFor(() => (int)Ui.Field(form, "frame") > 20));
 
-                Process.Start(new ProcessStartInfo("xdotool", "mousemove " + (form.Left + 100) + " " + (form.Top + 100) + " sleep 0.2 type \"echo x\"") { UseShellExecute = false }).WaitForExit();
+                Ui.Xdotool("mousemove " + (form.Left + 100) + " " + (form.Top + 100) + " sleep 0.2 type \"echo x\"");
                 Assert.True(Ui.WaitFor(() => Plugin(form, "echo").Name == " x"));
             }
         }
@@ -207,7 +207,7 @@ namespace LuXr.Tests
                     Assert.Contains("default : l\n", File.ReadAllText("settings/plugin.las"));
                     Assert.Contains("folder : ", File.ReadAllText("plugins/l/settings.lps"));
 
-                    Ui.Key("ctrl+q");
+                    Ui.Xdotool("key ctrl+q");
                     Assert.True(Ui.WaitFor(() => form.Opacity == 1));
                 }
                 finally

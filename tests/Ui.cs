@@ -52,11 +52,11 @@ namespace LuXr.Tests
         }
 
         /// <summary>
-        /// Presses keys on the X display the way a user would, e.g. "alt+x".
+        /// Drives the X display the way a user would, e.g. "key alt+x".
         /// </summary>
-        public static void Key(string keys)
+        public static void Xdotool(string args)
         {
-            Process.Start(new ProcessStartInfo("xdotool", "key " + keys) { UseShellExecute = false }).WaitForExit();
+            Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false }).WaitForExit();
         }
 
         public static object Field(object o, string name)
