@@ -68,16 +68,32 @@ namespace LuXr.Tests
         [Fact]
         public void TheHotkeyShowsTheOverlayOverTheCapturedScreenTheIntroRunsAndKeysReachIt()
         {
-            using (var form = Start())
+            // A window where the overlay opens, shown before LuXr starts: the first capture must
+            // hold it. As under stubs/start, a compositor keeps the overlay at opacity 0 out of it.
+            Color behind = Color.FromArgb(255, 128, 0);
+            Process compositor = Process.Start("xcompmgr");
+            using (var window = new Form { FormBorderStyle = FormBorderStyle.None, StartPosition = FormStartPosition.Manual,
+                                           Bounds = Screen.PrimaryScreen.Bounds, BackColor = behind })
+            try
             {
-                Ui.Xdotool("key alt+x");
-                Assert.True(Ui.WaitFor(() => form.Opacity == 1));
-                Assert.NotEqual(3000, form.Top);
-                Assert.Equal(form.Size, ((Image)Ui.Field(form, "bg")).Size);
-                Assert.True(Ui.WaitFor(() => (int)Ui.Field(form, "frame") > 20));
+                window.Show();
+                using (var form = Start())
+                {
+                    Ui.Xdotool("key alt+x");
+                    Assert.True(Ui.WaitFor(() => form.Opacity == 1));
+                    Assert.NotEqual(3000, form.Top);
+                    var bg = (Bitmap)Ui.Field(form, "bg");
+                    Assert.Equal(form.Size, bg.Size);
+                    Assert.Equal(behind.ToArgb(), bg.GetPixel(100, 100).ToArgb());
+                    Assert.True(Ui.WaitFor(() => (int)Ui.Field(form, "frame") > 20));
 
-                Ui.Xdotool("mousemove " + (form.Left + 100) + " " + (form.Top + 100) + " sleep 0.2 type \"echo x\"");
-                Assert.True(Ui.WaitFor(() => Plugin(form, "echo").Name == " x"));
+                    Ui.Xdotool("mousemove " + (form.Left + 100) + " " + (form.Top + 100) + " sleep 0.2 type \"echo x\"");
+                    Assert.True(Ui.WaitFor(() => Plugin(form, "echo").Name == " x"));
+                }
+            }
+            finally
+            {
+                compositor.Kill();
             }
         }
 
@@ -188,11 +204,13 @@ namespace LuXr.Tests
                     {
                         Directory.CreateDirectory("settings");
                         File.WriteAllText("settings/general.las", "hotkey : Ctrl+J\n");
+                        hotkey.Text = "Ctrl+K";
                         ((Button)Ui.Field(dialog, "cancelButton")).PerformClick();
                     });
                     Assert.Equal(new[] { "settings/general.las" }, Directory.GetFiles("settings"));
                     Assert.Equal("hotkey : Ctrl+J\n", File.ReadAllText("settings/general.las"));
                     Assert.Equal("Ctrl+J", LuXr.Settings.General["hotkey"]);
+                    Assert.Equal(Shortcut.CtrlJ, ((SystemHotkey)Ui.Field(form, "showSystemHotkey")).Shortcut);
 
                     Settings(form, dialog =>
                     {

@@ -143,6 +143,13 @@ namespace LuXr
                 Process p = Process.GetCurrentProcess();
                 p.PriorityClass = ProcessPriorityClass.AboveNormal;
                 WindowState = FormWindowState.Normal;
+                // Mono restores a minimized form only once its messages are handled; until then
+                // WindowState reads Minimized and Top keeps the off-screen 3000.
+                for (int i = 0; i < 100 && WindowState != FormWindowState.Normal; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
                 if (oTop != 0)
                     Top = oTop;
                 active = true;
@@ -274,8 +281,8 @@ namespace LuXr
             active = true;
             Form f = new SettingsForm(plug);
             f.ShowDialog();
-            showSystemHotkey.Shortcut = GenerateShortcut();
             Settings.Load();
+            showSystemHotkey.Shortcut = GenerateShortcut();
             active = false;
         }
     }

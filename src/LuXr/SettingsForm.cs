@@ -268,8 +268,8 @@ namespace LuXr
 
         private void cancelButton_Click(object sender, EventArgs e)
         {
-            // Nothing is saved. The static panels still hold any edits made in this window, since
-            // nothing here reloads them.
+            // Nothing is saved. The static panels still hold any edits made in this window until
+            // LuXrMF reads the settings files back after the dialog.
             this.Close();
         }
     }
