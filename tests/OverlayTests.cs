@@ -60,6 +60,7 @@ namespace LuXr.Tests
             using (var form = Start())
             {
                 Assert.True(Hidden(form));
+                Assert.Equal(3000, form.Top);
                 Assert.True(((NotifyIcon)Ui.Field(form, "notifyIcon")).Visible);
                 Assert.Equal(new[] { "echo", "l" }, form.Plug.Plugins.Select(p => p.ID).OrderBy(id => id));
             }

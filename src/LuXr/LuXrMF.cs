@@ -73,6 +73,9 @@ namespace LuXr
             plug = new PluginHandler(this);
             // Start hidden: off-screen, transparent and minimized until the hotkey is pressed.
             End();
+            // Mono then shows the form centred and Normal, and activates it after Shown, which
+            // restores a minimized form; so End runs once more when that first showing is done.
+            Shown += delegate { BeginInvoke(new MethodInvoker(End)); };
         }
 
         /**
