@@ -39,11 +39,13 @@ namespace LuXr.Tests
         }
 
         [Fact]
-        public void ACompileErrorIsReportedAndAssembliesAddAddsReferences()
+        public void ACompileErrorOrAMisnamedClassIsReportedAndAssembliesAddAddsReferences()
         {
             File.WriteAllText("plugins/broken.cs", "namespace LuXr.Plugins.broken { public class broken : Plugin { } }");
             File.WriteAllText("plugins/xml.cs", "namespace LuXr.Plugins.xml { public class xml : Plugin {"
                 + " public override bool Handle(string cmd, bool enter) { return new System.Xml.XmlDocument() == null; } } }");
+            File.WriteAllText("plugins/misnamed.cs", "namespace LuXr.Plugins.other { public class other : Plugin {"
+                + " public override bool Handle(string cmd, bool enter) { return false; } } }");
             Directory.CreateDirectory("plugins/xml");
             File.WriteAllText("plugins/xml/assemblies.add", "System.Xml.dll\n");
             try
@@ -51,14 +53,16 @@ namespace LuXr.Tests
                 PluginHandler plug = null;
                 var reports = Ui.Dismiss(() => plug = new PluginHandler(null));
 
-                Assert.Single(reports);
-                Assert.Contains("broken.cs", reports[0]);
+                Assert.Equal(2, reports.Count);
+                Assert.Contains(reports, r => r.Contains("broken.cs"));
+                Assert.Contains(reports, r => r.Contains("misnamed.cs"));
                 Assert.Contains(plug.Plugins, p => p.ID == "xml");
             }
             finally
             {
                 File.Delete("plugins/broken.cs");
                 File.Delete("plugins/xml.cs");
+                File.Delete("plugins/misnamed.cs");
                 Directory.Delete("plugins/xml", true);
             }
         }

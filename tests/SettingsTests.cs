@@ -34,6 +34,10 @@ namespace LuXr.Tests
             Assert.Equal(7, loaded["number"]);
             Assert.Equal(true, loaded["flag"]);
             Assert.Equal("two", loaded["choice"]);
+
+            new SettingsPanel(new Setting[] { new TextSetting("text", "Text", "") }).SaveTo(file);
+            loaded.LoadFrom(file);
+            Assert.Equal("", loaded["text"]);
         }
 
         [Fact]
@@ -56,13 +60,14 @@ namespace LuXr.Tests
         {
             string file = TempFile();
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, "number : lots\nbogus : 1\nnumber : 99\nflag : True\n");
+            File.WriteAllText(file, "number : lots\nbogus : 1\nnumber : 99\nflag : True\njunk\n");
 
             SettingsPanel loaded = Panel("", 3, false, 0);
             var reports = Ui.Dismiss(() => loaded.LoadFrom(file));
 
-            Assert.Equal(3, reports.Count);
+            Assert.Equal(4, reports.Count);
             Assert.Contains("bogus", reports[1]);
+            Assert.Contains("junk", reports[3]);
             Assert.Equal(3, loaded["number"]);
             Assert.Equal(true, loaded["flag"]);
         }

@@ -48,6 +48,7 @@ namespace Gdi
 			// Both DCs must be released, or the Graphics objects stay locked.
 			dest.ReleaseHdc();
 			gsrc.ReleaseHdc(srcDc);
+			gsrc.Dispose();
 		}
 	}
 }

@@ -143,6 +143,7 @@ namespace LuXr {
                     	// / 3 = 42. The pen widens with the ellipse.
                     	Pen p = new Pen(Color.FromArgb((int) ((1 - height / 500.0f) * 255) / 3, 15, 150, 210), width / 30.0f);
                     	g.DrawEllipse(p, x, y, width, height);
+                    	p.Dispose();
 
                     	width += expand;
                     	height += expandV;

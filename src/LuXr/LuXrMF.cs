@@ -103,7 +103,7 @@ namespace LuXr
                 else if (ss.Equals("shift"))
                     shortkeys = shortkeys | Keys.Shift;
                 else if (ss.Length == 1)
-                    shortkeys = shortkeys | (Keys)(ss[0] - 'a' + 'A');
+                    shortkeys = shortkeys | (Keys)char.ToUpper(ss[0]);
                 else
                     MessageBox.Show("Hotkey configuration error:\nUnrecognized sequence: " + s, "LuXr Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -222,6 +222,7 @@ namespace LuXr
             if (oTop == 0) oTop = Top;
             Top = 3000;
             Opacity = 0.0;
+            if (bg != null) bg.Dispose();
             bg = null;
             entry = null;
             active = false;

@@ -83,7 +83,7 @@ namespace LuXr {
             // Empty lines are dropped, so blank lines don't add height.
             numLines = messageBox.Text.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Length;
             // 18 pixels per line plus 4 of padding: three lines give a target height of 58.
-            messageBox.TargetHeight = numLines * 18 + 4;
+            if (messageBox.Text.Length > 0) messageBox.TargetHeight = numLines * 18 + 4;
             messageBox.DrawTo(g);
 
             Image arrow = (messageValid) ? Properties.Resources.arrow_green : Properties.Resources.arrow_red;
@@ -216,7 +216,8 @@ namespace LuXr {
                     Util.showError("Error compiling " + filename + ":\n" + result.Errors[0]);
                 } else {
                     var assembly = result.CompiledAssembly;
-                    if (assembly == null) {
+                    // A file whose class isn't named after it can't be loaded either.
+                    if (assembly == null || assembly.GetType("LuXr.Plugins." + name + "." + name) == null) {
                         Util.showError("Could not load Plugin:\n" + filename);
                     } else {
                         // Settings are loaded before Initialize so the plugin can use them there.

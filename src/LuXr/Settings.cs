@@ -147,7 +147,11 @@ namespace LuXr
             {
 
                 // always start at beginning of a new line
-                data = data.Trim() + "\n";
+                // Only newlines are trimmed from the end, as an empty last value ends in the separator.
+                // A line without the separator gets one, so its text is taken as a name and reported.
+                data = data.TrimStart().TrimEnd('\n') + "\n";
+                if (data.IndexOf(SEPERATOR) < 0 || data.IndexOf(SEPERATOR) > data.IndexOf("\n"))
+                    data = data.Insert(data.IndexOf("\n"), SEPERATOR);
 
                 // The name is the text before the first separator, and the value runs up to the
                 // next newline.
@@ -171,7 +175,7 @@ namespace LuXr
                         MessageBoxIcon.Error
                     );
                 }
-                // Only the value is cut here. Its trailing newline is removed by the Trim on the
+                // Only the value is cut here. Its trailing newline is removed by the TrimStart on the
                 // next pass.
                 data = data.Substring(line.Length);
             }

@@ -221,6 +221,7 @@ namespace LuXr
             );
 
             e.Graphics.FillRectangle(gradient, rect);
+            gradient.Dispose();
         }
 
         private void treeView_AfterSelect(object sender, TreeViewEventArgs e)

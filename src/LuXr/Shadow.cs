@@ -97,6 +97,7 @@ namespace LuXr {
             // The fill uses 4/5 of the current alpha, so an alpha of 255 gives 204.
             Brush b = new LinearGradientBrush(rect, Color.FromArgb(alpha * 4 / 5, col1), Color.FromArgb(alpha * 4 / 5, col2), GRADIENT_ANGLE);
             g.FillRectangle(b, rect);
+            b.Dispose();
         }
     }
 
@@ -131,6 +132,8 @@ namespace LuXr {
             g.SetClip(rect, CombineMode.Replace);
             g.DrawString(text, font, br, rect.Left + 2, rect.Top + 1);
             g.Clip = rg;
+            br.Dispose();
+            rg.Dispose();
         }
     }
 }

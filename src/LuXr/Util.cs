@@ -82,6 +82,7 @@ namespace LuXr
                 GraphicsUnit.Pixel,
                 ia
             );
+            ia.Dispose();
         }
 
         // all random-generator methods are shared to return a random value
