@@ -166,9 +166,8 @@ namespace LuXr
                 entry = new TextEntry(this);
                 intro = new Intro();
                 Refresh();
-                // Opacity is clamped to 1.0, so this makes the form fully opaque, only after the
-                // capture.
-                Opacity = 100;
+                // The form becomes fully opaque only after the capture.
+                Opacity = 1.0;
                 frame = 0;
 
                 // Each 25 ms tick advances the intro by one frame.
